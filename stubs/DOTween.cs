@@ -10,66 +10,26 @@ namespace DG.Tweening
 
     public enum Ease { Linear, InOutQuad }
 
-    public abstract class Tween
+    public class Tweener
     {
         // Tolerance so that sums of float frame steps reach their duration (3 x 0.1 >= 0.3).
         const float DurationEpsilon = 1e-5f;
 
         readonly Transform target;
         readonly float duration;
+        // Sets the target's value at eased progress p (0..1; 1 sets the end value exactly).
+        readonly Action<float> apply;
         float elapsed;
-        internal Ease ease = Ease.InOutQuad; // DOTween's default is OutQuad; InOutQuad here for simplicity.
-        internal TweenCallback onComplete;
-        internal bool completed;
+        // DOTween's default is OutQuad; InOutQuad here, the one ease the project uses.
+        Ease ease = Ease.InOutQuad;
+        TweenCallback onComplete;
 
-        protected Tween(Transform target, float duration)
+        internal Tweener(Transform target, float duration, Action<float> apply)
         {
             this.target = target;
             this.duration = duration;
-        }
-
-        // Sets the target's value at eased progress p (0..1; 1 sets the end value exactly).
-        protected abstract void Apply(float p);
-
-        // Returns false when the tween is finished or dropped.
-        internal bool Step(float dt)
-        {
-            if (target == null || target.destroyed || target.gameObject.destroyed)
-            {
-                return false;
-            }
-            elapsed += dt;
-            if (elapsed + DurationEpsilon < duration)
-            {
-                Apply(Evaluate(ease, elapsed / duration));
-                return true;
-            }
-            Apply(1f);
-            completed = true;
-            return false;
-        }
-
-        static float Evaluate(Ease ease, float t)
-        {
-            t = Mathf.Clamp01(t);
-            if (ease == Ease.Linear)
-            {
-                return t;
-            }
-            return t < 0.5f ? 2f * t * t : 1f - (-2f * t + 2f) * (-2f * t + 2f) / 2f;
-        }
-    }
-
-    public class Tweener : Tween
-    {
-        readonly Action<float> apply;
-
-        internal Tweener(Transform target, float duration, Action<float> apply) : base(target, duration)
-        {
             this.apply = apply;
         }
-
-        protected override void Apply(float p) => apply(p);
 
         public Tweener SetEase(Ease ease)
         {
@@ -84,6 +44,25 @@ namespace DG.Tweening
         {
             onComplete = action;
             return this;
+        }
+
+        // Returns false when the tween has ended: completed, or dropped with its destroyed target.
+        internal bool Step(float dt)
+        {
+            if (target.gameObject.destroyed)
+            {
+                return false;
+            }
+            elapsed += dt;
+            if (elapsed + DurationEpsilon < duration)
+            {
+                float t = elapsed / duration;
+                apply(ease == Ease.Linear ? t : t < 0.5f ? 2f * t * t : 1f - (-2f * t + 2f) * (-2f * t + 2f) / 2f);
+                return true;
+            }
+            apply(1f);
+            onComplete?.Invoke();
+            return false;
         }
     }
 
@@ -114,7 +93,7 @@ namespace DG.Tweening
     public static class DOTween
     {
         // Live tweens in creation order.
-        static readonly List<Tween> tweens = new List<Tween>();
+        static readonly List<Tweener> tweens = new List<Tweener>();
 
         internal static Tweener Add(Tweener t)
         {
@@ -130,11 +109,6 @@ namespace DG.Tweening
                 if (!t.Step(dt))
                 {
                     tweens.Remove(t);
-                    // Dropped tweens (destroyed target) do not complete.
-                    if (t.completed)
-                    {
-                        t.onComplete?.Invoke();
-                    }
                 }
             }
         }

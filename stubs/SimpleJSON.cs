@@ -7,25 +7,22 @@ namespace SimpleJSON
 {
     public static class JSON
     {
-        // Throws JsonException on malformed text; comments and trailing commas are allowed.
         public static JSONNode Parse(string text)
         {
-            var options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-            using (JsonDocument doc = JsonDocument.Parse(text, options))
+            using (JsonDocument doc = JsonDocument.Parse(text))
             {
                 return JSONNode.From(doc.RootElement);
             }
         }
     }
 
-    // A value: strings read as themselves, numbers/bools/null as their raw text, arrays and missing keys as "".
+    // A value: strings read as themselves, other values as their raw text, missing keys as "".
     public class JSONNode
     {
         readonly string value;
 
         internal JSONNode(string value) => this.value = value;
 
-        // A missing key, or indexing a non-object, reads as "" (never null).
         public virtual JSONNode this[string key] => new JSONNode("");
 
         public virtual JSONClass AsObject => null;
@@ -40,47 +37,30 @@ namespace SimpleJSON
                     var obj = new JSONClass();
                     foreach (JsonProperty p in e.EnumerateObject())
                     {
-                        obj.Set(p.Name, From(p.Value));
+                        obj.members.Add(new KeyValuePair<string, JSONNode>(p.Name, From(p.Value)));
                     }
                     return obj;
                 case JsonValueKind.String:
                     return new JSONNode(e.GetString());
-                case JsonValueKind.Array:
-                    return new JSONNode("");
                 default:
                     return new JSONNode(e.GetRawText());
             }
         }
     }
 
-    // An object: enumerates its members in document order (a repeated key keeps its first place, last value).
+    // An object, enumerated as its members in document order.
     public class JSONClass : JSONNode, IEnumerable<KeyValuePair<string, JSONNode>>
     {
-        readonly List<KeyValuePair<string, JSONNode>> members = new List<KeyValuePair<string, JSONNode>>();
-        readonly Dictionary<string, int> index = new Dictionary<string, int>();
+        internal readonly List<KeyValuePair<string, JSONNode>> members = new List<KeyValuePair<string, JSONNode>>();
 
         internal JSONClass() : base("")
         {
         }
 
-        public override JSONNode this[string key] =>
-            key != null && index.TryGetValue(key, out int i) ? members[i].Value : new JSONNode("");
+        // A repeated key reads as its last value.
+        public override JSONNode this[string key] => members.FindLast(m => m.Key == key).Value ?? base[key];
 
         public override JSONClass AsObject => this;
-
-        internal void Set(string key, JSONNode node)
-        {
-            var pair = new KeyValuePair<string, JSONNode>(key, node);
-            if (index.TryGetValue(key, out int i))
-            {
-                members[i] = pair;
-            }
-            else
-            {
-                index[key] = members.Count;
-                members.Add(pair);
-            }
-        }
 
         public IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator() => members.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

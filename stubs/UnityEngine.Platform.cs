@@ -49,7 +49,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) => this.bytes = bytes;
 
         public byte[] bytes { get; }
-        public string text => Encoding.UTF8.GetString(bytes);
     }
 
     public static class Resources
@@ -67,16 +66,7 @@ namespace UnityEngine
                 return null;
             }
             string[] files = Directory.GetFiles(dir, Path.GetFileName(path) + ".*");
-            Array.Sort(files, StringComparer.Ordinal);
-            foreach (string file in files)
-            {
-                // Unity's .meta side files are not assets.
-                if (!file.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
-                {
-                    return (T)(Object)new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-                }
-            }
-            return null;
+            return files.Length == 0 ? null : (T)(Object)new TextAsset(File.ReadAllBytes(files[0]));
         }
     }
 

@@ -36,8 +36,6 @@ namespace UnityEngine
                 c.Kill();
             }
         }
-
-        public static void Destroy(Object obj) => DestroyImmediate(obj);
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -49,10 +47,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> live = new List<GameObject>();
 
         internal readonly List<Component> components = new List<Component>();
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -117,12 +111,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public override string name
-        {
-            get => gameObject.name;
-            set => gameObject.name = value;
-        }
-
         public string tag
         {
             get => gameObject.tag;
@@ -134,12 +122,7 @@ namespace UnityEngine
         internal virtual void Kill() => destroyed = true;
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         // Live behaviours in creation order, and running coroutines in start order.
         internal static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
@@ -283,19 +266,11 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent => _parent;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         // Reparents keeping the world position, rotation and (approximately) scale.
         public void SetParent(Transform p)
         {
-            for (Transform t = p; t != null; t = t._parent)
-            {
-                if (t == this)
-                {
-                    throw new InvalidOperationException("SetParent would make a transform its own ancestor.");
-                }
-            }
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
@@ -396,21 +371,17 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
+        // Nothing is drawn here, so the shader is not kept.
         public Material(Shader shader)
         {
-            this.shader = shader;
-            name = shader?.name ?? "";
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
-            name = source.name;
             color = source.color;
             floats = new Dictionary<string, float>(source.floats);
         }
 
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
 
         public void SetFloat(string name, float value) => floats[name] = value;
@@ -427,7 +398,7 @@ namespace UnityEngine
     // A unit box, -0.5..0.5 on each axis of its object's local space.
     public class BoxCollider : Collider { }
 
-    public class Camera : Behaviour
+    public class Camera : Component
     {
         // Vertical, in degrees.
         public float fieldOfView { get; set; } = 60f;
@@ -472,7 +443,6 @@ namespace UnityEngine
                         {
                             transform = t,
                             distance = dist,
-                            point = ray.origin + ray.direction * dist,
                         };
                     }
                 }
@@ -528,7 +498,7 @@ namespace UnityEngine
             // Behaviours added during this frame start next frame.
             foreach (var mb in MonoBehaviour.live.ToArray())
             {
-                if (mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy)
+                if (mb.destroyed || !mb.gameObject.activeInHierarchy)
                 {
                     continue;
                 }
@@ -536,7 +506,7 @@ namespace UnityEngine
                 {
                     mb.started = true;
                     mb.CallMessage("Start");
-                    if (mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy)
+                    if (mb.destroyed || !mb.gameObject.activeInHierarchy)
                     {
                         continue;
                     }

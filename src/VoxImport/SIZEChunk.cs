@@ -23,10 +23,5 @@ namespace VoxImport
             Y = vs.ReadInt();
             Z = vs.ReadInt();
         }
-
-        public override string ToString()
-        {
-            return string.Format("{0},X:{1},Y:{2},Z:{3}", base.ToString(), X, Y, Z);
-        }
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 namespace VoxImport
 {
@@ -8,30 +7,24 @@ namespace VoxImport
     /// </summary>
     public class VoxRead
     {
-        public int Version;
-        public MAINChunk MAIN;
-        public PACKChunk PACK = new PACKChunk();
-        public SIZEChunk SIZE;
         public XYZIChunk XYZI;
         public RGBAChunk RGBA;
-        public List<VoxChunk> Chunks = new List<VoxChunk>();
 
         public VoxRead(string path)
         {
             var vs = new VoxStream(path);
             vs.ReadID();                            //"VOX "
-            Version = vs.ReadInt();
+            vs.ReadInt();                           //version 150 or 200
             vs.ReadID();                            //"MAIN"
-            MAIN = new MAINChunk();
-            MAIN.Read(vs);
-            int end = vs.Position + MAIN.ChunkSize + MAIN.ChildChunkSize;
+            var main = new MAINChunk();
+            main.Read(vs);
+            int end = vs.Position + main.ChunkSize + main.ChildChunkSize;
             while (vs.Position < end)
             {
                 string id = vs.ReadID();
                 int start = vs.Position;
                 var chunk = NewChunk(id);
                 chunk.Read(vs);
-                Chunks.Add(chunk);
                 // Content a class leaves unread, and any children, are skipped by the sizes.
                 vs.Position = start + 8 + chunk.ChunkSize + chunk.ChildChunkSize;
             }
@@ -42,9 +35,9 @@ namespace VoxImport
             switch (id)
             {
                 case "PACK":
-                    return PACK;
+                    return new PACKChunk();
                 case "SIZE":
-                    return SIZE = new SIZEChunk();
+                    return new SIZEChunk();
                 case "XYZI":
                     return XYZI = new XYZIChunk();
                 case "RGBA":

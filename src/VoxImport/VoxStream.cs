@@ -17,14 +17,6 @@ namespace VoxImport
             buf = File.ReadAllBytes(path);
         }
 
-        public int Length
-        {
-            get
-            {
-                return buf.Length;
-            }
-        }
-
         public byte[] ReadBytes(int count)
         {
             var bytes = new byte[count];

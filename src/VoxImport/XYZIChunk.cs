@@ -21,10 +21,5 @@ namespace VoxImport
             VoxelNum = vs.ReadInt();
             Voxels = vs.ReadBytes(VoxelNum * 4);
         }
-
-        public override string ToString()
-        {
-            return string.Format("{0},VoxelNum:{1}", base.ToString(), VoxelNum);
-        }
     }
 }
