@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InOutQuad }
+    public enum Ease { InOutQuad }
 
     public class Tweener
     {
@@ -20,8 +20,6 @@ namespace DG.Tweening
         // Sets the target's value at eased progress p (0..1; 1 sets the end value exactly).
         readonly Action<float> apply;
         float elapsed;
-        // DOTween's default is OutQuad; InOutQuad here, the one ease the project uses.
-        Ease ease = Ease.InOutQuad;
         TweenCallback onComplete;
 
         internal Tweener(Transform target, float duration, Action<float> apply)
@@ -31,11 +29,8 @@ namespace DG.Tweening
             this.apply = apply;
         }
 
-        public Tweener SetEase(Ease ease)
-        {
-            this.ease = ease;
-            return this;
-        }
+        // InOutQuad, the one ease the project uses, is the only one here.
+        public Tweener SetEase(Ease ease) => this;
 
         // Nothing is pooled here.
         public Tweener SetRecyclable(bool recyclable) => this;
@@ -57,7 +52,7 @@ namespace DG.Tweening
             if (elapsed + DurationEpsilon < duration)
             {
                 float t = elapsed / duration;
-                apply(ease == Ease.Linear ? t : t < 0.5f ? 2f * t * t : 1f - (-2f * t + 2f) * (-2f * t + 2f) / 2f);
+                apply(t < 0.5f ? 2f * t * t : 1f - (-2f * t + 2f) * (-2f * t + 2f) / 2f);
                 return true;
             }
             apply(1f);
