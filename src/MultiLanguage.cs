@@ -154,7 +154,11 @@ class LangItem
     }
     private void SetLang(string key,JSONNode data)
     {
-        _langDic[key] = (string)data[key];
+        // A language with no text is not stored, so GetTxt falls back to English.
+        if (!string.IsNullOrEmpty(data[key]))
+        {
+            _langDic[key] = (string)data[key];
+        }
     }
     public string GetTxt(string langkey)
     {

@@ -231,11 +231,11 @@ public class NemoVoxelWriter
 
     public void WriteToFile()
     {
-        // OpenOrCreate does not truncate, so an older, longer file keeps its trailing bytes. The
-        // buffer is released after writing, so the writer cannot be reused.
-        using (var fs = new FileStream(outPath, FileMode.OpenOrCreate, FileAccess.Write))
+        // Create truncates an existing file. The buffer is released after writing, so the writer
+        // cannot be reused.
+        using (var fs = new FileStream(outPath, FileMode.Create, FileAccess.Write))
         {
-            fs.Write(buff, 0, index + 1);
+            fs.Write(buff, 0, index);
             buff = null;
         }
     }

@@ -114,6 +114,11 @@ public class VoxelOperateCOM : MonoBehaviour {
                 vibrate = true;
             }
 
+            // Both fingers lifted together end a turn begun with one finger.
+            if (AllToucPhase(TouchPhase.Ended)) {
+                IsRotate = false;
+            }
+
             // The pinch baseline is re-sampled whenever a finger is new or at rest, so scaling
             // follows only the distance change since then.
             if (AnyTouchPhase(TouchPhase.Began) || AnyTouchPhase(TouchPhase.Stationary)) {
@@ -199,7 +204,7 @@ public class VoxelOperateCOM : MonoBehaviour {
 
     private void RotateY(float x) {
         Vector3 axis = _operat.eulerAngles;
-        axis.x = Mathf.Clamp(TransEuler(axis.x + x), limitDown, limitUp);
+        axis.x = Mathf.Clamp(TransEuler((axis.x + x) % 360f), limitDown, limitUp);
         RotateOperate(axis);
     }
 

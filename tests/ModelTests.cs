@@ -45,10 +45,15 @@ public class ModelTests : System.IDisposable
     [Fact]
     public void PaintedVoxelStaysPaintedWhenSavedAndReopened()
     {
+        var saved = Path.Combine(dir, "saved.bytes");
+        File.Copy(Convert(WriteVox(Path.Combine(dir, "big.vox"), Cube())), saved);
         var model = Open(Convert(WriteVox(Path.Combine(dir, "b.vox"), new byte[] { 0, 0, 0, 3, 1, 0, 0, 3 })));
         Assert.True(model.Paint(model.AllVoxels[1]));
-        var saved = Path.Combine(dir, "saved.bytes");
+        // Saved over a larger model's file, the file holds the new model alone.
         model.WriteNemo(saved);
+        var fresh = Path.Combine(dir, "fresh.bytes");
+        model.WriteNemo(fresh);
+        Assert.Equal(File.ReadAllBytes(fresh), File.ReadAllBytes(saved));
 
         var reopened = Open(saved);
 

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.Reflection;
 using Xunit;
 
@@ -8,6 +9,7 @@ public class MultiLanguageTests
     public void TextsComeInTheSystemLanguage()
     {
         var culture = CultureInfo.CurrentUICulture;
+        var cwd = Directory.GetCurrentDirectory();
         var instance = typeof(MultiLanguage).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
         CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
         try
@@ -19,9 +21,19 @@ public class MultiLanguageTests
             Assert.Equal("Revoir", MultiLanguage.Instance.GetLang("Review"));
             Assert.Equal("Rückblick", MultiLanguage.Instance.GetLang("Review", "de"));
             Assert.Equal("Paint", MultiLanguage.Instance.GetLang("Paint"));
+
+            // An entry with no text for the language falls back to English.
+            var dir = Directory.CreateDirectory(Path.Combine(Host.TempDir(), "Assets", "Resources"));
+            File.WriteAllText(Path.Combine(dir.FullName, "Language.json"), "{\"Paint\": {\"en\": \"Paint\", \"de\": \"Malen\"}}");
+            Directory.SetCurrentDirectory(dir.Parent.Parent.FullName);
+            instance.SetValue(null, null);
+            MultiLanguage.Instance.Init();
+            Assert.Equal("Paint", MultiLanguage.Instance.GetLang("Paint"));
+            Assert.Equal("Malen", MultiLanguage.Instance.GetLang("Paint", "de"));
         }
         finally
         {
+            Directory.SetCurrentDirectory(cwd);
             CultureInfo.CurrentUICulture = culture;
             instance.SetValue(null, null);
         }

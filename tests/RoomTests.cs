@@ -152,5 +152,14 @@ public class RoomTests : System.IDisposable
         Frames(30);
         Assert.Equal(Color.red, At(3).Render.material.color);
         Near(new Vector3(0f, 0f, -1.5f), At(3).transform.position);
+
+        // Looking down, a voxel above the centre is turned down onto the camera's line, not over the top.
+        var pitch = model.transform.parent;
+        Drag(new Vector2(0f, -40f));
+        dummy.position = new Vector3(0f, 1f, 0f);
+        operate.Peer2Voxel(At(3));
+        Frames(30);
+        Assert.InRange(pitch.eulerAngles.x, 295f, 336f);
+        Assert.Equal(0f, At(3).transform.position.y, 3);
     }
 }
