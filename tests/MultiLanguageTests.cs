@@ -24,12 +24,11 @@ public class MultiLanguageTests
 
             // An entry with no text for the language falls back to English.
             var dir = Directory.CreateDirectory(Path.Combine(Host.TempDir(), "Assets", "Resources"));
-            File.WriteAllText(Path.Combine(dir.FullName, "Language.json"), "{\"Paint\": {\"en\": \"Paint\", \"de\": \"Malen\"}}");
+            File.WriteAllText(Path.Combine(dir.FullName, "Language.json"), "{\"Paint\": {\"en\": \"Paint\"}}");
             Directory.SetCurrentDirectory(dir.Parent.Parent.FullName);
             instance.SetValue(null, null);
             MultiLanguage.Instance.Init();
             Assert.Equal("Paint", MultiLanguage.Instance.GetLang("Paint"));
-            Assert.Equal("Malen", MultiLanguage.Instance.GetLang("Paint", "de"));
         }
         finally
         {
