@@ -37,25 +37,25 @@ public class NemoVoxelReader
     /// <returns>The version.</returns>
     public byte[] ReadVersion()
     {
-        return GetByes(4);
+        return GetBytes(4);
     }
 
     public string ReadString()
     {
         // Strings are stored as an Int32 byte length followed by that many UTF-8 bytes.
-        var keybuf = GetByes(ReadInt());
+        var keybuf = GetBytes(ReadInt());
         return Encoding.UTF8.GetString(keybuf, 0, keybuf.Length);
     }
 
     public int ReadInt()
     {
-        var intBuf = GetByes(4);
+        var intBuf = GetBytes(4);
         return BitConverter.ToInt32(intBuf, 0);
     }
 
     public float ReadFloat()
     {
-        var floatbuf = GetByes(4);
+        var floatbuf = GetBytes(4);
         return BitConverter.ToSingle(floatbuf, 0);
     }
 
@@ -67,7 +67,7 @@ public class NemoVoxelReader
         return new Vector3(x, y, z);
     }
 
-    byte[] GetByes(int count)
+    byte[] GetBytes(int count)
     {
         byte[] newbuf = new byte[count];
         // Reading past the end throws from BlockCopy rather than returning a short array.
@@ -79,12 +79,12 @@ public class NemoVoxelReader
     public byte[] ColorData()
     {
         // Colour and voxel blocks are length-prefixed: an Int32 byte count, then the raw bytes.
-        return GetByes(ReadInt());
+        return GetBytes(ReadInt());
     }
 
     public byte[] VoxelData()
     {
-        return GetByes(ReadInt());
+        return GetBytes(ReadInt());
     }
 
     public void SkipBytes(int count)

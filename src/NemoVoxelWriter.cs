@@ -155,7 +155,7 @@ public class NemoVoxelWriter
     public void Write(VoxelMaterial vmate)
     {
         Write(vmate.ColorIndex);
-        Write(vmate.DefualtColor);
+        Write(vmate.DefaultColor);
         Write(vmate.PaintColor);
     }
 

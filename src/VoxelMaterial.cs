@@ -7,17 +7,17 @@ using UnityEngine;
 public class VoxelMaterial
 {
     public byte ColorIndex;
-    public Color32 DefualtColor;
+    public Color32 DefaultColor;
     public Color32 PaintColor;
     public Material DefaultMate;
     public Material PaintMate;
 
-    public VoxelMaterial(byte colorIndex, Color32 defualtColor, Color32 paintColor)
+    public VoxelMaterial(byte colorIndex, Color32 defaultColor, Color32 paintColor)
     {
         ColorIndex = colorIndex;
-        DefualtColor = defualtColor;
+        DefaultColor = defaultColor;
         PaintColor = paintColor;
-        DefaultMate = new Material(Shader.Find("Voxel")) { color = defualtColor };
+        DefaultMate = new Material(Shader.Find("Voxel")) { color = defaultColor };
         PaintMate = new Material(Shader.Find("Voxel")) { color = paintColor };
     }
 

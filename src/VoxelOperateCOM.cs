@@ -115,7 +115,7 @@ public class VoxelOperateCOM : MonoBehaviour {
             }
 
             // Both fingers lifted together end a turn begun with one finger.
-            if (AllToucPhase(TouchPhase.Ended)) {
+            if (AllTouchPhase(TouchPhase.Ended)) {
                 IsRotate = false;
             }
 
@@ -141,7 +141,7 @@ public class VoxelOperateCOM : MonoBehaviour {
         batDelta += Time.deltaTime * 1.5f;
     }
 
-    private bool AllToucPhase(TouchPhase phase) {
+    private bool AllTouchPhase(TouchPhase phase) {
         for (int i = 0; i < Input.touches.Length; i++) {
             if (Input.touches[i].phase != phase) {
                 return false;
@@ -159,8 +159,8 @@ public class VoxelOperateCOM : MonoBehaviour {
         return false;
     }
 
-    public void TouchMove(Touch[] touchs) {
-        Vector3 v3 = touchs[0].deltaPosition * moveRatio * RatioR();
+    public void TouchMove(Touch[] touches) {
+        Vector3 v3 = touches[0].deltaPosition * moveRatio * RatioR();
         targetMove += v3;
         MoveDummy(targetMove);
     }
@@ -187,10 +187,10 @@ public class VoxelOperateCOM : MonoBehaviour {
         return 1f - Mathf.Clamp01(Mathf.Pow((transform.localScale.x - 1f) * 0.125f, 2f));
     }
 
-    public void TouchRotate(Touch[] touchs) {
+    public void TouchRotate(Touch[] touches) {
         float rr = RatioR();
-        Vector2 normalVec2 = touchs[0].deltaPosition.normalized;
-        Vector2 delta = touchs[0].deltaPosition;
+        Vector2 normalVec2 = touches[0].deltaPosition.normalized;
+        Vector2 delta = touches[0].deltaPosition;
         Vector3 rotV3 = _operat.eulerAngles;
         // Each axis is weighted by how aligned the drag is with it, so a diagonal drag splits
         // between pitch and yaw; yaw turns at a third of the pitch rate and is not clamped.
@@ -345,7 +345,7 @@ public class VoxelOperateCOM : MonoBehaviour {
 
     private void PaintCheck() {
         if (modelCOM.PaintComplete) {
-            LerpDefualt(2f);
+            LerpDefault(2f);
             SceneRoot.Instance.RoomUI.Effect.Play(0f);
         }
         modelCOM.CheckValidPaint();
@@ -366,7 +366,7 @@ public class VoxelOperateCOM : MonoBehaviour {
         targetMove = _dummy.position;
     }
 
-    private void LerpDefualt(float s = 2f, float r = 0.3f, UnityAction call = null) {
+    private void LerpDefault(float s = 2f, float r = 0.3f, UnityAction call = null) {
         // Stopping all coroutines also ends a preview turn and resets sflag so the new scale
         // coroutine can start.
         StopAllCor();
@@ -464,7 +464,7 @@ public class VoxelOperateCOM : MonoBehaviour {
     /// </summary>
     public void SetDefaultTrans(bool animat = true, float s = 2f, float r = 0.3f, UnityAction call = null) {
         if (animat) {
-            LerpDefualt(s, r, call);
+            LerpDefault(s, r, call);
         } else {
             DefaultTransform();
         }

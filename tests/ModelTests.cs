@@ -34,7 +34,7 @@ public class ModelTests : System.IDisposable
         Assert.Equal(new[] { "0,0,0", "2,1,0", "1,0,1" }, model.AllVoxels.Select(v => v.Flag));
         Near(new Vector3(1f, 0.5f, -0.5f), model.AllVoxels[1].transform.localPosition);
         Assert.Equal(new byte[] { 1, 5 }, model.voxelMates.Select(m => m.ColorIndex));
-        Assert.Equal(PaletteColor(5), model.voxelMates[1].DefualtColor);
+        Assert.Equal(PaletteColor(5), model.voxelMates[1].DefaultColor);
         Assert.Equal(PaletteColor(5), model.voxelMates[1].PaintColor);
         var vox = model.AllVoxels[1];
         Assert.Equal(1, vox.ColorNum);
