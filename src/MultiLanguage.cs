@@ -45,7 +45,7 @@ public class MultiLanguage
 
         using (StreamReader streamReader = new StreamReader(stream, Encoding.UTF8))
         {
-            JSONClass jData = (JSON.Parse(streamReader.ReadToEnd()).AsObject);
+            JSONClass jData = JSON.Parse(streamReader.ReadToEnd()).AsObject;
             // Entries are keyed by their English text; those without one are skipped and a later
             // duplicate replaces an earlier one.
             foreach (var item in jData)
@@ -135,7 +135,7 @@ class LangItem
     private Dictionary<string, string> _langDic = new Dictionary<string, string>();
     public LangItem(JSONNode jdata)
     {
-        Key = (string)jdata["en"];
+        Key = jdata["en"];
         _langDic[Key] = Key;
         SetLang("zh", jdata);
         SetLang("zh-CN", jdata);
@@ -157,7 +157,7 @@ class LangItem
         // A language with no text is not stored, so GetTxt falls back to English.
         if (!string.IsNullOrEmpty(data[key]))
         {
-            _langDic[key] = (string)data[key];
+            _langDic[key] = data[key];
         }
     }
     public string GetTxt(string langkey)

@@ -290,9 +290,7 @@ public class VoxelOperateCOM : MonoBehaviour {
 
     private bool IsTouchRotate(Touch[] touches) {
         // True for a drag of at least 6.5 pixels in one frame.
-        Vector2 vector2 = (touches[0].deltaPosition * 0.1f);
-        float m = vector2.magnitude;
-        return m >= 0.65f;
+        return (touches[0].deltaPosition * 0.1f).magnitude >= 0.65f;
     }
 
     public Voxel PointValid(Vector2 pos) {
